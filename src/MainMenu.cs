@@ -283,6 +283,8 @@ public class MainMenu : MonoBehaviour {
 	/// menu.
 	/// </summary>
 	void OnGUI () {
+		DrawBackground();
+
 		if(Application.isLoadingLevel)
 		{
 			DrawLoad();
@@ -294,10 +296,6 @@ public class MainMenu : MonoBehaviour {
 		} else {
 			DrawStartMenu();
 		}
-
-		// Drawn after the buttons, so the background and title render on top of them in IMGUI draw
-		// order.
-		DrawBackground();
 	}
 
 	bool GetMusicButton() {

@@ -131,11 +131,10 @@ public class UserInterface : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs every OnGUI call while Win is set, so the sound, save and timescale repeat each frame.
+	/// Runs every OnGUI call while Win is set, so the save and timescale repeat each frame; the
+	/// sound plays once, with the title.
 	/// </summary>
 	void OnWin() {
-		SoundPlayer.PlaySound("Win6");
-
 		if (CompletedLevelStore) {
 			SaveProgress();
 		}
@@ -145,6 +144,7 @@ public class UserInterface : MonoBehaviour {
 		// The title is spawned once; the check relies on the spawned clone's name containing
 		// "Win".
 		if (FindObject("Win") == false) {
+			SoundPlayer.PlaySound("Win6");
 			youWinTitle = Instantiate(youWin) as GUIText;
 			youWinTitle.fontSize = text_style.fontSize;
 			youWinTitle.color = text_style.normal.textColor;
