@@ -33,7 +33,7 @@ namespace UnityEngine {
 
 		public static void Frame(bool click = false) {
 			Clock += Step;
-			List<MonoBehaviour> behaviours = Scene.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+			List<MonoBehaviour> behaviours = Behaviours().Where(b => b.enabled).ToList();
 			foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started)) {
 				behaviour.started = true;
 				Call(behaviour, "Start");
@@ -56,9 +56,11 @@ namespace UnityEngine {
 			Application.loadedLevel = index;
 			Application.levelToLoad = -1;
 			Scene = Scenes[index]().ToList();
-			foreach (MonoBehaviour behaviour in Scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList()) {
-				Call(behaviour, "Awake");
-			}
+			Behaviours().ForEach(b => Call(b, "Awake"));
+		}
+
+		static List<MonoBehaviour> Behaviours() {
+			return Scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 		}
 
 		static void Call(MonoBehaviour behaviour, string method) {
