@@ -60,7 +60,7 @@ public class UserInterface : MonoBehaviour {
 		
 		// Keeps the screen awake, since tilt control gives no touches to reset the sleep timer.
 		if (AccelerationControl) {
-			Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		}
 		Time.timeScale = 1;
 
