@@ -181,9 +181,7 @@ public class UserInterface : MonoBehaviour {
 			gameOverTitle.color = text_style.normal.textColor;
 
 			if (ShowOldScores) {
-				GUIText _gameOverText = gameOverTitle;
-				string _temp = _gameOverText.text;
-				_gameOverText.text = _temp + "\n (Record: " + OldScores + ")";
+				gameOverTitle.text += "\n (Record: " + OldScores + ")";
 			}
 		}
 
